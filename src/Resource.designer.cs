@@ -1,0 +1,10 @@
+namespace MyDrugs {
+    
+    [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Android.Build.Tasks", "13.2.2.120")]
+    public partial class Resource {
+        
+        static Resource() {
+			Android.Runtime.ResourceIdManager.UpdateIdValues();
+        }
+    }
+}
