@@ -87,7 +87,7 @@ namespace MyDrugs
 
             // The view model lives as long as the fragment, not the view, so results survive view
             // recreation.
-            ViewModel = new NameSearchViewModel(GetString(Resource.String.api_url));
+            ViewModel = new NameSearchViewModel(GetString(Resource.String.fenviza_api_url));
         }
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
@@ -348,7 +348,7 @@ namespace MyDrugs
             if (e.PropertyName == nameof(ViewModel.IsTimeouted))
             {
                 Activity.RunOnUiThread(() => {
-                    var message = Resources.GetString(Resource.String.txt_too_short_query);
+                    var message = Resources.GetString(Resource.String.drug_connection_timeout);
                     var dialog = new AlertDialog.Builder(Activity)
                         .SetMessage(message)
                         .SetNeutralButton(Android.Resource.String.Ok, (_, __) => { });

@@ -2,7 +2,7 @@
 
 namespace MyDrugs {
 	public partial class Resource {
-		public class String {
+		public partial class String {
 			
 			public const int abc_action_bar_home_description = 2131623936;
 			

@@ -33,7 +33,7 @@ namespace MyDrugs.Adapters
                 var activity = Activity;
                 if (activity != null)
                 {
-                    activity.OpenUrlWithCustomTabs(url, Resource.Drawable.ic_arrow_back_white_24dp);
+                    activity.OpenUrlWithCustomTabs(url);
                 }
                 // Returning true stops the web view loading the link, even when no activity is set
                 // to open it elsewhere.

@@ -601,7 +601,7 @@ namespace MyDrugs.ViewModels
 		/// </summary>
 		public async Task LoadFully(Context ctx)
 		{
-			var url = string.Format("{0}v2/query/vnr/{1}", ctx.Resources.GetString(Resource.String.APIurl), Vnr);
+			var url = string.Format("{0}v2/query/vnr/{1}", ctx.Resources.GetString(Resource.String.fenviza_api_url), Vnr);
             await _httpClient.GetStreamAsync(url).ContinueWith(task =>
             {
                 if (task.IsFaulted)
