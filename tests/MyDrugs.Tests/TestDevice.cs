@@ -1,0 +1,29 @@
+using System;
+using System.IO;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace MyDrugs.Tests
+{
+    /// <summary>
+    /// Starts the app on the stand-in device, each start in a data folder of its own, with the
+    /// drug server stand-in running on its port.
+    /// </summary>
+    public static class TestDevice
+    {
+        static readonly object Server = DrugApi.DrugServer.Start();
+
+        public static Device.Device New() =>
+            new Device.Device(Path.Combine(Path.GetTempPath(), "mydrugs-tests", Guid.NewGuid().ToString("N")));
+
+        /// <summary>Runs a command and fails the test if the app crashed on it.</summary>
+        public static string Run(this Device.Device device, string command)
+        {
+            var screen = device.Do(command);
+            Assert.DoesNotContain("CRASH", screen);
+            Assert.DoesNotContain("error:", screen);
+            return screen;
+        }
+    }
+}
