@@ -16,7 +16,7 @@ namespace MyDrugs
 {
 	public class VnrSearchFragment : SearchFragment
 	{
-		const int VnrSearchBarIndex = 2;
+		const int VnrSearchBarIndex = (int)SearchBarSelectionEventArgs.Selection.Vnr;
 
 		EditText searchTermField;
 
