@@ -119,6 +119,8 @@ namespace Android.StandIn
         public static readonly List<DialogRecord> Dialogs = new();
         public static readonly List<string> Toasts = new();
         public static readonly List<Intent> Intents = new();
+        /// <summary>Activities started and finished, in order.</summary>
+        public static readonly List<string> History = new();
         public static readonly ConcurrentBag<Exception> Crashes = new();
         public static PendingResult Pending { get; set; }
         public static Activity Top => Activities.LastOrDefault();
@@ -134,7 +136,7 @@ namespace Android.StandIn
             AppAssembly = app;
             Res = new ResourceTable(app.GetTypes().First(t => t.Name == "Resource" && t.GetNestedType("String") != null), BaseDir);
             Online = true;
-            Activities.Clear(); Dialogs.Clear(); Toasts.Clear(); Intents.Clear(); Crashes.Clear(); Pending = null;
+            Activities.Clear(); Dialogs.Clear(); Toasts.Clear(); Intents.Clear(); History.Clear(); Crashes.Clear(); Pending = null;
             var appType = app.GetTypes().First(t => t.GetCustomAttribute<ApplicationAttribute>() != null);
             var launcher = app.GetTypes().First(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
             Looper.Invoke(() =>
@@ -167,6 +169,7 @@ namespace Android.StandIn
             }
             var activity = (Activity)Activator.CreateInstance(intent.Component);
             activity.Intent = intent;
+            History.Add("started " + intent.Component.Name);
             var below = Top;
             below?.PerformPause();
             Activities.Add(activity);
@@ -179,6 +182,7 @@ namespace Android.StandIn
         internal static void Finish(Activity activity)
         {
             if (!Activities.Contains(activity)) return;
+            History.Add("finished " + activity.GetType().Name);
             var top = activity == Top;
             activity.PerformPause();
             Activities.Remove(activity);

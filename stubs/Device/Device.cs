@@ -21,7 +21,7 @@ namespace Device
             + "button positive|neutral|LABEL, offline, online, speech TEXT, link URL, start ACTIVITY [--es|--ei|--ez KEY VALUE]..., "
             + "wait [MS], screen, restart, quit";
 
-        int toasts, intents, crashes;
+        int toasts, intents, crashes, history;
 
         public Device(string dataDir) { DataDir = dataDir; }
 
@@ -31,7 +31,7 @@ namespace Device
         public string Start()
         {
             Phone.Start(typeof(MyDrugs.App).Assembly, DataDir);
-            toasts = intents = crashes = 0;
+            toasts = intents = crashes = history = 0;
             return Screen();
         }
 
@@ -186,11 +186,12 @@ namespace Device
                     sb.AppendLine($"-- dialog: {Quote(d.Title)} {Quote(d.Message)} " + string.Join(" ", d.Buttons.Select(b => $"[{b.Which}: {b.Label}]")));
                     Print(d.Content, sb, "   ");
                 }
+                foreach (var h in Phone.History.Skip(history)) sb.AppendLine("-- " + h);
                 foreach (var t in Phone.Toasts.Skip(toasts)) sb.AppendLine("-- toast: " + t);
                 foreach (var i in Phone.Intents.Skip(intents))
                     sb.AppendLine($"-- intent: {i.Action} type={i.Type} data={i.Data} " + string.Join(" ", i.Extras.Select(e => $"{e.Key}={Show(e.Value)}")));
                 foreach (var c in Phone.Crashes.Reverse().Skip(crashes)) sb.AppendLine("-- CRASH: " + c);
-                (toasts, intents, crashes) = (Phone.Toasts.Count, Phone.Intents.Count, Phone.Crashes.Count);
+                (toasts, intents, crashes, history) = (Phone.Toasts.Count, Phone.Intents.Count, Phone.Crashes.Count, Phone.History.Count);
             });
             return sb.ToString();
         }

@@ -12,10 +12,20 @@ namespace MyDrugs.Tests
     /// </summary>
     public static class TestDevice
     {
-        static readonly object Server = DrugApi.DrugServer.Start();
+        static TestDevice()
+        {
+            DrugApi.DrugServer.Start();
+        }
 
         public static Device.Device New() =>
             new Device.Device(Path.Combine(Path.GetTempPath(), "mydrugs-tests", Guid.NewGuid().ToString("N")));
+
+        /// <summary>Waits for what the app does off the UI thread, such as a download it does not await.</summary>
+        public static void WaitFor(Func<bool> condition)
+        {
+            for (var i = 0; i < 100 && !condition(); i++) System.Threading.Thread.Sleep(50);
+            Assert.True(condition());
+        }
 
         /// <summary>Runs a command and fails the test if the app crashed on it.</summary>
         public static string Run(this Device.Device device, string command)
