@@ -115,6 +115,9 @@ namespace MyDrugs.ViewModels
             this.FileSystemService = fileSystemService;
             
 			Storage = new LocalStorage(ctx);
+			// DrugList.AddDrug takes its ids from App.MainViewModel.Storage, also while old lists
+			// migrate below.
+			App.MainViewModel = this;
 
             MyDrugPackages = CreateEmptyDrugList();
 			// load saved drug packages

@@ -30,6 +30,8 @@ namespace Device
         /// <summary>Starts the app: its Application, then the launcher activity.</summary>
         public string Start()
         {
+            // A new process: the app's shared view model is set again by its Application.
+            MyDrugs.App.MainViewModel = null;
             Phone.Start(typeof(MyDrugs.App).Assembly, DataDir);
             toasts = intents = crashes = history = 0;
             return Screen();
