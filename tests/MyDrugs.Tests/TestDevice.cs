@@ -14,8 +14,10 @@ namespace MyDrugs.Tests
     {
         static TestDevice()
         {
-            DrugApi.DrugServer.Start();
+            Server = DrugApi.DrugServer.Start();
         }
+
+        public static Microsoft.AspNetCore.Builder.WebApplication Server { get; set; }
 
         public static Device.Device New() =>
             new Device.Device(Path.Combine(Path.GetTempPath(), "mydrugs-tests", Guid.NewGuid().ToString("N")));
