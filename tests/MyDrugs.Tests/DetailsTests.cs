@@ -68,12 +68,11 @@ namespace MyDrugs.Tests
         {
             var device = TestDevice.New();
             device.Start();
-            device.Run("start DrugDetailsActivity --es vnr 123456");
-            device.Run("tap add_action_button");
-            device.Run("tap Lisää omiin lääkkeisiin");
+            device.AddFavourite("123456");
             TestDevice.WaitFor(() => File.Exists(Pdf(device, "123456")));
             File.Delete(Pdf(device, "123456"));
 
+            device.Run("start DrugDetailsActivity --es vnr 123456");
             device.Run("tap add_action_button");
             var screen = device.Run("tap Näytä valmisteyhteenveto");
             Assert.Contains("-- started ReaderActivity\n-- finished ReaderActivity", screen.Replace("\r", ""));

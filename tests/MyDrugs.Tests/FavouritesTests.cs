@@ -11,14 +11,6 @@ namespace MyDrugs.Tests
 {
     public class FavouritesTests
     {
-        static void AddFavourite(Device.Device device, string vnr)
-        {
-            device.Run("start DrugDetailsActivity --es vnr " + vnr);
-            device.Run("tap add_action_button");
-            device.Run("tap Lisää omiin lääkkeisiin");
-            device.Run("back");
-        }
-
         [Fact]
         public void UpgradeMovesOldFavouritesIntoTheList()
         {
@@ -47,7 +39,7 @@ namespace MyDrugs.Tests
         {
             var device = TestDevice.New();
             device.Start();
-            AddFavourite(device, "234567");
+            device.AddFavourite("234567");
             Phone.Looper.Invoke(() => App.MainViewModel.MyDrugPackages[0].Package = new DrugPackage { Vnr = "234567", Name = "Kodeiini, vanha tieto" });
 
             var screen = device.Restart();
@@ -72,8 +64,8 @@ namespace MyDrugs.Tests
         {
             var device = TestDevice.New();
             device.Start();
-            AddFavourite(device, "234567");
-            AddFavourite(device, "123456");
+            device.AddFavourite("234567");
+            device.AddFavourite("123456");
             var pdf = Path.Combine(device.DataDir, "Documents", "123456-specification.pdf");
             TestDevice.WaitFor(() => File.Exists(pdf));
 

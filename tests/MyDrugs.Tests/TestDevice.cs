@@ -29,6 +29,15 @@ namespace MyDrugs.Tests
             Assert.True(condition());
         }
 
+        /// <summary>Adds a drug to the favourites through its details' action sheet.</summary>
+        public static void AddFavourite(this Device.Device device, string vnr)
+        {
+            device.Run("start DrugDetailsActivity --es vnr " + vnr);
+            device.Run("tap add_action_button");
+            device.Run("tap Lisää omiin lääkkeisiin");
+            device.Run("back");
+        }
+
         /// <summary>Runs a command and fails the test if the app crashed on it.</summary>
         public static string Run(this Device.Device device, string command)
         {
