@@ -85,7 +85,7 @@ namespace Android.OS
 
     public interface IBinder { }
 
-    public enum BuildVersionCodes { Kitkat = 19, Lollipop = 21, P = 28 }
+    public enum BuildVersionCodes { Kitkat = 19, P = 28 }
 
     public static class Build
     {
@@ -95,7 +95,7 @@ namespace Android.OS
 
 namespace Android.Runtime
 {
-    public enum JniHandleOwnership { DoNotTransfer, TransferLocalRef }
+    public enum JniHandleOwnership { DoNotTransfer }
     [AttributeUsage(AttributeTargets.All)] public class GeneratedEnumAttribute : Attribute { }
     public static class ResourceIdManager { public static void UpdateIdValues() { } }
 }
@@ -103,7 +103,6 @@ namespace Android.Runtime
 namespace Java.Lang
 {
     public interface ICharSequence { }
-    public class RuntimeException : Exception { public RuntimeException(string message) : base(message) { } }
 }
 
 namespace Java.Util
@@ -166,8 +165,6 @@ namespace Android.App
         public FragmentManager FragmentManager { get; }
         public MenuInflater MenuInflater { get; } = new MenuInflater();
         public View CurrentFocus { get; internal set; }
-        public View ActionBarView { get; private set; }
-        public bool IsFinishing { get; private set; }
         /// <summary>0 destroyed, 1 created, 2 started, 3 resumed.</summary>
         public int State { get; private set; }
         internal List<FragmentManagerBase> Managers { get; } = new();
@@ -205,16 +202,11 @@ namespace Android.App
         public View FindViewById(int id) => Window.DecorView.FindViewById(id);
         public T FindViewById<T>(int id) where T : View => (T)FindViewById(id);
         public void SetTitle(int titleId) => Title = GetString(titleId);
-        public void SetActionBar(Toolbar toolbar) => ActionBarView = toolbar;
-        protected void SetActionBarView(View toolbar) => ActionBarView = toolbar;
+        public void SetActionBar(Toolbar toolbar) { }
         public void RunOnUiThread(Action action) => Phone.Looper.Post(_ => action(), null);
         public void StartActivityForResult(Intent intent, int requestCode) => Phone.StartActivity(intent, this, requestCode);
 
-        public void Finish()
-        {
-            IsFinishing = true;
-            Phone.Looper.Post(_ => Phone.Finish(this), null);
-        }
+        public void Finish() => Phone.Looper.Post(_ => Phone.Finish(this), null);
     }
 
     public class Fragment : FragmentBase { }
@@ -420,18 +412,13 @@ namespace Android.Widget
 namespace Android.Content.PM
 {
     public enum PackageInfoFlags { None = 0 }
-    public class PackageInfo { public string VersionName; public int VersionCode; }
+    public class PackageInfo { public string VersionName; }
 
     public class PackageManager
     {
         public PackageInfo GetPackageInfo(string packageName, PackageInfoFlags flags)
         {
-            var manifest = Phone.Res.Manifest;
-            return new PackageInfo
-            {
-                VersionName = (string)manifest.Attribute(ResourceTable.AndroidNs + "versionName"),
-                VersionCode = (int)manifest.Attribute(ResourceTable.AndroidNs + "versionCode")
-            };
+            return new PackageInfo { VersionName = (string)Phone.Res.Manifest.Attribute(ResourceTable.AndroidNs + "versionName") };
         }
     }
 }
@@ -467,7 +454,7 @@ namespace Android.Speech
 
 namespace Android.Views.InputMethods
 {
-    public enum ImeAction { None = 1, Go = 2, Search = 3, Send = 4, Next = 5, Done = 6 }
+    public enum ImeAction { Search = 3, Done = 6 }
     public enum HideSoftInputFlags { None = 0 }
     public enum ShowFlags { Implicit = 1 }
 

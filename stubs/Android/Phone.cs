@@ -129,7 +129,6 @@ namespace Android.StandIn
         public static void Start(Assembly app, string dataDir)
         {
             Looper ??= new Looper();
-            SynchronizationContext.SetSynchronizationContext(null);
             DataDir = Path.GetFullPath(dataDir);
             Directory.CreateDirectory(Path.Combine(DataDir, "Documents"));
             Environment.SetEnvironmentVariable("HOME", DataDir);

@@ -19,7 +19,7 @@ namespace Android.Database
 
 namespace Android.Database.Sqlite
 {
-    public enum Conflict { None = 0, Replace = 5 }
+    public enum Conflict { Replace = 5 }
 
     public abstract class SQLiteOpenHelper
     {

@@ -74,11 +74,7 @@ namespace Android.Support.V7.App
     {
         public ActionBar SupportActionBar { get; private set; }
 
-        public void SetSupportActionBar(V7.Widget.Toolbar toolbar)
-        {
-            SupportActionBar = new ActionBar();
-            SetActionBarView(toolbar);
-        }
+        public void SetSupportActionBar(V7.Widget.Toolbar toolbar) => SupportActionBar = new ActionBar();
     }
 
     public class AppCompatDialogFragment : V4.App.DialogFragment { }
@@ -120,21 +116,11 @@ namespace Android.Support.V7.Widget
     /// <summary>Makes a row for every adapter position, the header row too.</summary>
     public class RecyclerView : ViewGroup
     {
-        Adapter adapter;
         public RecyclerView(Context context, IAttributeSet attrs) : base(context, attrs) { }
 
         public void SetLayoutManager(LayoutManager layout) { }
-        public void SetAdapter(Adapter adapter) => SwapAdapter(adapter, false);
-        public Adapter GetAdapter() => adapter;
 
         public void SwapAdapter(Adapter adapter, bool removeAndRecycleExistingViews)
-        {
-            this.adapter = adapter;
-            adapter.Changed = Rebuild;
-            Rebuild();
-        }
-
-        void Rebuild()
         {
             RemoveAllViews();
             for (var position = 0; position < adapter.ItemCount; position++)
@@ -149,12 +135,10 @@ namespace Android.Support.V7.Widget
 
         public abstract class Adapter
         {
-            internal Action Changed;
             public abstract int ItemCount { get; }
             public abstract ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType);
             public abstract void OnBindViewHolder(ViewHolder holder, int position);
             public virtual int GetItemViewType(int position) => 0;
-            public void NotifyDataSetChanged() => Changed?.Invoke();
         }
 
         public abstract class ViewHolder
@@ -173,8 +157,7 @@ namespace Android.Support.Design.Widget
     public class AppBarLayout : LinearLayout
     {
         public AppBarLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
-        public bool Expanded { get; private set; } = true;
-        public void SetExpanded(bool expanded) => Expanded = expanded;
+        public void SetExpanded(bool expanded) { }
     }
 
     public class BottomSheetDialogFragment : V7.App.AppCompatDialogFragment { }

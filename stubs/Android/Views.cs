@@ -13,7 +13,7 @@ using Android.Views.InputMethods;
 namespace Android.Views
 {
     public enum ViewStates { Visible = 0, Invisible = 4, Gone = 8 }
-    public enum MotionEventActions { Down = 0, Up = 1, Move = 2 }
+    public enum MotionEventActions { Down = 0, Move = 2 }
     public enum Keycode { Back = 4 }
     [Flags] public enum SoftInput { StateVisible = 4, AdjustResize = 16, AdjustPan = 32 }
     [Flags] public enum WindowManagerFlags { DrawsSystemBarBackgrounds = int.MinValue }
@@ -134,7 +134,6 @@ namespace Android.Views
         public ViewGroup(Context context, IAttributeSet attrs) : base(context, attrs) { }
 
         public List<View> Children { get; } = new();
-        public int ChildCount => Children.Count;
         public View GetChildAt(int index) => Children[index];
 
         public void AddView(View child)
@@ -174,8 +173,6 @@ namespace Android.Widget
     }
 
     public class LinearLayout : ViewGroup { public LinearLayout(Context context, IAttributeSet attrs) : base(context, attrs) { } }
-    public class RelativeLayout : ViewGroup { public RelativeLayout(Context context, IAttributeSet attrs) : base(context, attrs) { } }
-    public class ScrollView : FrameLayout { public ScrollView(Context context, IAttributeSet attrs) : base(context, attrs) { } }
 
     public class AbsoluteLayout : ViewGroup
     {
@@ -219,7 +216,6 @@ namespace Android.Widget
 
         public Typeface Typeface { get; set; }
         public int CurrentTextColor { get; private set; } = unchecked((int)0xFF000000);
-        public string ImeActionLabel { get; private set; }
 
         public event EventHandler<Text.TextChangedEventArgs> TextChanged;
         public event EventHandler<EditorActionEventArgs> EditorAction;
@@ -227,7 +223,7 @@ namespace Android.Widget
         public void SetTextSize(ComplexUnitType unit, float size) { }
         public void SetAllCaps(bool allCaps) { }
         public void SetTextColor(Color color) => CurrentTextColor = color;
-        public void SetImeActionLabel(string label, ImeAction actionId) => ImeActionLabel = label;
+        public void SetImeActionLabel(string label, ImeAction actionId) { }
         public virtual bool OnKeyPreIme(Keycode keyCode, KeyEvent e) => false;
 
         public bool OnEditorAction(ImeAction action)
