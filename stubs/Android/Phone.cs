@@ -104,7 +104,7 @@ namespace Android.StandIn
     }
 
     /// <summary>Where a result for StartActivityForResult goes back to.</summary>
-    public record PendingResult(object Target, int RequestCode, Intent Intent);
+    public record PendingResult(object Target, int RequestCode);
 
     public static class Phone
     {
@@ -121,7 +121,8 @@ namespace Android.StandIn
         public static readonly List<Intent> Intents = new();
         /// <summary>Activities started and finished, in order.</summary>
         public static readonly List<string> History = new();
-        public static readonly ConcurrentBag<Exception> Crashes = new();
+        /// <summary>Exceptions that reached the looper; on Android each would end the app.</summary>
+        public static readonly List<Exception> Crashes = new();
         public static PendingResult Pending { get; set; }
         public static Activity Top => Activities.LastOrDefault();
 
@@ -163,7 +164,7 @@ namespace Android.StandIn
             if (intent.Component == null)
             {
                 Intents.Add(intent);
-                if (requestCode >= 0) Pending = new PendingResult(resultTarget, requestCode, intent);
+                if (requestCode >= 0) Pending = new PendingResult(resultTarget, requestCode);
                 return;
             }
             var activity = (Activity)Activator.CreateInstance(intent.Component);

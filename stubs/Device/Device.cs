@@ -192,7 +192,7 @@ namespace Device
                 foreach (var t in Phone.Toasts.Skip(toasts)) sb.AppendLine("-- toast: " + t);
                 foreach (var i in Phone.Intents.Skip(intents))
                     sb.AppendLine($"-- intent: {i.Action} type={i.Type} data={i.Data} " + string.Join(" ", i.Extras.Select(e => $"{e.Key}={Show(e.Value)}")));
-                foreach (var c in Phone.Crashes.Reverse().Skip(crashes)) sb.AppendLine("-- CRASH: " + c);
+                foreach (var c in Phone.Crashes.Skip(crashes)) sb.AppendLine("-- CRASH: " + c);
                 (toasts, intents, crashes, history) = (Phone.Toasts.Count, Phone.Intents.Count, Phone.Crashes.Count, Phone.History.Count);
             });
             return sb.ToString();
