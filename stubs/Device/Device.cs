@@ -159,7 +159,7 @@ namespace Device
             var words = rest.Split(' ');
             var type = Phone.AppAssembly.GetTypes().First(t => t.Name == words[0] && typeof(Android.App.Activity).IsAssignableFrom(t));
             var intent = new Intent(Phone.App, type);
-            for (var i = 1; i + 2 < words.Length + 1; i += 3)
+            for (var i = 1; i + 2 < words.Length; i += 3)
             {
                 var value = words[i + 2];
                 intent.PutExtra(words[i + 1], words[i] switch
