@@ -12,15 +12,18 @@ namespace MyDrugs.Tests
     /// </summary>
     public static class TestDevice
     {
+        static readonly string Root = Path.Combine(Path.GetTempPath(), "mydrugs-tests");
+
         static TestDevice()
         {
+            if (Directory.Exists(Root)) Directory.Delete(Root, true);
             Server = DrugApi.DrugServer.Start();
         }
 
         public static Microsoft.AspNetCore.Builder.WebApplication Server { get; set; }
 
         public static Device.Device New() =>
-            new Device.Device(Path.Combine(Path.GetTempPath(), "mydrugs-tests", Guid.NewGuid().ToString("N")));
+            new Device.Device(Path.Combine(Root, Guid.NewGuid().ToString("N")));
 
         /// <summary>Waits for what the app does off the UI thread, such as a download it does not await.</summary>
         public static void WaitFor(Func<bool> condition)
