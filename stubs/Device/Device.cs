@@ -61,7 +61,6 @@ namespace Device
             }
             catch (Exception e)
             {
-                Phone.Looper.WaitIdle();
                 return "error: " + (e.InnerException ?? e).Message + "\n" + Screen();
             }
             return Screen();
