@@ -190,10 +190,10 @@ namespace MyDrugs.ViewModels
 
 			if (Storage.Contains("StoredDrugs"))
 			{
-				// The result is not checked; a value of another type leaves drugPackages null and
-				// the loop throws.
+				// A value that cannot be read leaves drugPackages null: nothing is added, and the
+				// key is removed as after a read.
 				Storage.TryGetValue("StoredDrugs", out drugPackages);
-				foreach (var drugPackage in drugPackages)
+				foreach (var drugPackage in drugPackages ?? new ObservableCollection<DrugPackage>())
 				{
 					MyDrugPackages.AddDrug(drugPackage);
 				}

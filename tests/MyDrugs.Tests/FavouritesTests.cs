@@ -32,6 +32,19 @@ namespace MyDrugs.Tests
             Assert.Contains("row 2: text_view_drug_name: \"Aspiriini\" | text_view_drug_info: \"500 mg\"", screen);
             Assert.DoesNotContain(new[] { "StoredDrugs", "DrugLists", "DrugNames", "DrugIds" }, storage.Contains);
             Assert.Contains("row 2: text_view_drug_name: \"Aspiriini\"", device.Restart());
+
+            device = TestDevice.New();
+            device.Start();
+            Phone.Looper.Invoke(() =>
+            {
+                var unreadable = new Android.Content.ContentValues();
+                unreadable.Put("key", "StoredDrugs");
+                unreadable.Put("value", new byte[] { 1, 2, 3 });
+                new LocalStorage(Phone.App).WritableDatabase.InsertWithOnConflict("LocalStorage", null, unreadable, Android.Database.Sqlite.Conflict.Replace);
+            });
+            screen = device.Restart();
+            Assert.DoesNotContain("CRASH", screen);
+            Assert.Contains("text_view_no_results: \"Et ole vielä lisännyt omia lääkkeitä.\"", screen);
         }
     
         [Fact]
