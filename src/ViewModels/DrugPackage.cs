@@ -604,13 +604,16 @@ namespace MyDrugs.ViewModels
 			var url = string.Format("{0}v2/query/vnr/{1}", ctx.Resources.GetString(Resource.String.fenviza_api_url), Vnr);
             await _httpClient.GetStreamAsync(url).ContinueWith(task =>
             {
-                if (task.IsFaulted)
+                // HttpClient's timeout cancels the task.
+                if (task.IsCanceled)
+                    OnPropertyChanged("IsTimeouted");
+                else if (task.IsFaulted)
                 {
-                    // HTTP timeouts are presented as WebException
+                    // HTTP timeouts of a web request are presented as WebException
                     var ex = task.Exception.InnerException as WebException;
-                    // Only a WebException with Timeout status counts as a timeout; any other
-                    // fault, including an AggregateException whose inner exception is another
-                    // type, is treated as invalid.
+                    // Among faults, only a WebException with Timeout status counts as a timeout;
+                    // any other fault, including an AggregateException whose inner exception is
+                    // another type, is treated as invalid.
                     if (ex != null && ex.Status == WebExceptionStatus.Timeout)
                         OnPropertyChanged("IsTimeouted");
                     else

@@ -1,6 +1,10 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net.Http;
+using System.Reflection;
+using System.Threading;
+using System.Threading.Tasks;
 using Android.StandIn;
 using MyDrugs.ViewModels;
 using Newtonsoft.Json.Linq;
@@ -29,6 +33,28 @@ namespace MyDrugs.Tests
             Assert.Contains("recommendation_content: \"\"", device.Run("tab 1"));
 
             Assert.Contains("-- dialog:  \"Lääkettä ei löytynyt.\" [positive: OK]", device.Run("start DrugDetailsActivity --es vnr 999999"));
+            device.Run("button positive");
+
+            var client = typeof(DrugPackage).GetField("_httpClient", BindingFlags.NonPublic | BindingFlags.Static);
+            var shared = client.GetValue(null);
+            client.SetValue(null, new HttpClient(new SilentHandler()) { Timeout = TimeSpan.FromMilliseconds(200) });
+            try
+            {
+                screen = device.Run("start DrugDetailsActivity --es vnr 123456");
+                TestDevice.WaitFor(() => (screen += device.Screen()).Contains("-- dialog:  \"Yhteys palvelimeen aikakatkaistiin.\""));
+                Assert.DoesNotContain("CRASH", screen);
+            }
+            finally { client.SetValue(null, shared); }
+        }
+
+        /// <summary>A server that never answers.</summary>
+        class SilentHandler : HttpMessageHandler
+        {
+            protected override async Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken token)
+            {
+                await Task.Delay(Timeout.Infinite, token);
+                return null;
+            }
         }
 
         [Fact]
