@@ -28,7 +28,7 @@ namespace MyDrugs.Adapters
         {
             // Ordinal prefix match, so only URLs beginning exactly with the configured string stay
             // in the web view.
-            if (!url.StartsWith(Activity.GetString(Resource.String.fenviza_interaction_checker), StringComparison.Ordinal))
+            if (!url.StartsWith(view.Context.GetString(Resource.String.fenviza_interaction_checker), StringComparison.Ordinal))
             {
                 var activity = Activity;
                 if (activity != null)
