@@ -17,6 +17,7 @@ namespace MyDrugs.Fragments
         private ViewGroup UnlinkedContainer { get; set; }
         private WebView UnlinkedWebView { get; set; }
         private IDrugViewDelegate DrugViewDelegate { get; set; }
+        private DrugPackage WatchedPackage { get; set; }
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
@@ -45,7 +46,8 @@ namespace MyDrugs.Fragments
             // Both the view model and the current package are watched, so either replacing the
             // package or changing its fields reloads the page.
             DrugViewDelegate.ViewModel.PropertyChanged += ViewModel_PropertyChanged;
-            DrugViewDelegate.ViewModel.Package.PropertyChanged += Package_PropertyChanged;
+            WatchedPackage = DrugViewDelegate.ViewModel.Package;
+            WatchedPackage.PropertyChanged += Package_PropertyChanged;
 
             UnlinkedContainer.Visibility = ViewStates.Visible;
             UpdateView(DrugViewDelegate.ViewModel.Package);
@@ -56,9 +58,8 @@ namespace MyDrugs.Fragments
             base.OnStop();
 
             DrugViewDelegate.ViewModel.PropertyChanged -= ViewModel_PropertyChanged;
-            // The package is read again here; if the view model swapped packages since OnStart,
-            // the handler stays on the old package.
-            DrugViewDelegate.ViewModel.Package.PropertyChanged -= Package_PropertyChanged;
+            // The package watched now, which a swap since OnStart may have changed.
+            WatchedPackage.PropertyChanged -= Package_PropertyChanged;
         }
 
         private void Package_PropertyChanged(object sender, PropertyChangedEventArgs e)
@@ -73,6 +74,10 @@ namespace MyDrugs.Fragments
         private void ViewModel_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             var package = (sender as DrugDetailViewModel)?.Package;
+            // The handler moves to the new package, so its field changes reload the page too.
+            WatchedPackage.PropertyChanged -= Package_PropertyChanged;
+            WatchedPackage = package;
+            WatchedPackage.PropertyChanged += Package_PropertyChanged;
             Activity?.RunOnUiThread(() =>
             {
                 UpdateView(package);

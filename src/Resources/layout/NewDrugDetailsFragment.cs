@@ -18,6 +18,7 @@ namespace MyDrugs.Resources.layout
     {
         private WebView _content;
         private Android.Support.Design.Widget.FloatingActionButton _addActionButton;
+        private DrugPackage _watchedPackage;
 
         private IDrugViewDelegate DrugViewDelegate { get; set; }
 
@@ -60,6 +61,10 @@ namespace MyDrugs.Resources.layout
         private void ViewModel_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             var package = (sender as DrugDetailViewModel)?.Package;
+            // The handler moves to the new package, so its field changes update the page too.
+            _watchedPackage.PropertyChanged -= Package_PropertyChanged;
+            _watchedPackage = package;
+            _watchedPackage.PropertyChanged += Package_PropertyChanged;
             Activity?.RunOnUiThread(() =>
             {
                 UpdateHtmlContent(package);
@@ -80,7 +85,8 @@ namespace MyDrugs.Resources.layout
             base.OnStart();
 
             DrugViewDelegate.ViewModel.PropertyChanged += ViewModel_PropertyChanged;
-            DrugViewDelegate.ViewModel.Package.PropertyChanged += Package_PropertyChanged;
+            _watchedPackage = DrugViewDelegate.ViewModel.Package;
+            _watchedPackage.PropertyChanged += Package_PropertyChanged;
 
             // Renders content already present before subscribing began, as no change event will
             // come for it.
@@ -92,9 +98,9 @@ namespace MyDrugs.Resources.layout
             base.OnStop();
 
             DrugViewDelegate.ViewModel.PropertyChanged -= ViewModel_PropertyChanged;
-            // Removes the handler from the package current at stop time, which must be the same
-            // one subscribed in OnStart.
-            DrugViewDelegate.ViewModel.Package.PropertyChanged -= Package_PropertyChanged;
+            // Removes the handler from the package watched now, which a swap since OnStart may
+            // have changed.
+            _watchedPackage.PropertyChanged -= Package_PropertyChanged;
         }
 
         public override void OnAttach(Android.Content.Context context)
