@@ -100,8 +100,8 @@ namespace MyDrugs
 		}
 
 		/// <summary>
-		/// The document is closed before the library's temporary files are removed, and the null
-		/// check guards the case where opening never completed.
+		/// The document, then its stream, is closed before the library's temporary files are
+		/// removed, and the null check guards the case where opening never completed.
 		/// </summary>
 		protected override void OnDestroy()
 		{
@@ -110,6 +110,9 @@ namespace MyDrugs
 				_document.Close();
 				_document = null;
 			}
+			(_stream as PDFFileStream)?.Close();
+			(_stream as PDFHttpStream)?.Close();
+			_stream = null;
 			Global.RemoveTmp();
 			base.OnDestroy();
 		}

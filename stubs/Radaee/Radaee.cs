@@ -50,6 +50,7 @@ namespace Com.Radaee.Util
     public abstract class PDFStreamBase : Pdf.Document.IPDFStream
     {
         public bool IsOpen { get; protected set; }
+        public void Close() => IsOpen = false;
     }
 
     public class PDFFileStream : PDFStreamBase
