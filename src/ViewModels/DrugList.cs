@@ -178,17 +178,25 @@ namespace MyDrugs.ViewModels
         {
             base.InsertItem(index, item);
 
-            // A handler is added on every insert or set, and none is removed here. A removed item
-            // keeps triggering Resets on this list.
-            item.PropertyChanged += (_, __) => DoChage();
+            // A handler is added on every insert or set, and removed with the item it was added to.
+            item.PropertyChanged += Item_PropertyChanged;
         }
 
         protected override void SetItem(int index, DrugDosageInfo item)
         {
+            this[index].PropertyChanged -= Item_PropertyChanged;
             base.SetItem(index, item);
 
-            item.PropertyChanged += (_, __) => DoChage();
+            item.PropertyChanged += Item_PropertyChanged;
         }
+
+        protected override void RemoveItem(int index)
+        {
+            this[index].PropertyChanged -= Item_PropertyChanged;
+            base.RemoveItem(index);
+        }
+
+        void Item_PropertyChanged(object sender, PropertyChangedEventArgs e) => DoChage();
 
         void DoChage()
         {
