@@ -168,7 +168,7 @@ namespace MyDrugs
         void DoVoiceSearch()
         {
             var intent = new Intent(RecognizerIntent.ActionRecognizeSpeech);
-            intent.PutExtra(RecognizerIntent.ExtraLanguageModel, Java.Util.Locale.Default);
+            intent.PutExtra(RecognizerIntent.ExtraLanguageModel, RecognizerIntent.LanguageModelFreeForm);
             StartActivityForResult(intent, VoiceSearchResult);
         }
 
@@ -380,8 +380,9 @@ namespace MyDrugs
             base.OnCreateOptionsMenu(menu, inflater);
 
             // Items go into the toolbar's own ActionMenuView rather than the options menu passed
-            // in, which is cleared so nothing appears twice.
+            // in; both are cleared so nothing appears twice.
             menu.Clear();
+            ActionBarMenu.Menu.Clear();
             inflater.Inflate(Resource.Menu.mydrugsmenu, ActionBarMenu.Menu);
         }
     }

@@ -105,11 +105,6 @@ namespace Java.Lang
     public interface ICharSequence { }
 }
 
-namespace Java.Util
-{
-    public class Locale { public static Locale Default { get; } = new(); public override string ToString() => "fi_FI"; }
-}
-
 namespace Java.Interop
 {
     [AttributeUsage(AttributeTargets.Method)] public class ExportAttribute : Attribute { }
@@ -448,6 +443,7 @@ namespace Android.Speech
     {
         public const string ActionRecognizeSpeech = "android.speech.action.RECOGNIZE_SPEECH";
         public const string ExtraLanguageModel = "android.speech.extra.LANGUAGE_MODEL";
+        public const string LanguageModelFreeForm = "free_form";
         public const string ExtraResults = "android.speech.extra.RESULTS";
     }
 }
