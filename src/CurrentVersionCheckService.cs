@@ -39,10 +39,10 @@ namespace MyDrugs
             }
             else
             {
-                HttpClient client = new HttpClient();
+                using HttpClient client = new HttpClient();
                 try 
                 {
-                    var response = await client.GetAsync(ApiUrl);
+                    using var response = await client.GetAsync(ApiUrl);
                     if (response.StatusCode == HttpStatusCode.OK) 
                     {
                         using (Stream stream = await response.Content.ReadAsStreamAsync())
