@@ -90,8 +90,7 @@ namespace MyDrugs.ViewModels
 		public bool Contains(string key)
 		{
 			SQLiteDatabase db = ReadableDatabase;
-			// This cursor is not disposed, unlike the one in TryGetValue.
-			var cursor = db.Query("LocalStorage", new string[] { "COUNT(*)" }, "key = ?", new string[] { key }, null, null, null);
+			using var cursor = db.Query("LocalStorage", new string[] { "COUNT(*)" }, "key = ?", new string[] { key }, null, null, null);
 			if (cursor.MoveToFirst())
 			{
 				var count = cursor.GetInt(0);
