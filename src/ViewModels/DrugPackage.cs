@@ -82,11 +82,13 @@ namespace MyDrugs.ViewModels
 						// Get the stream from the response
 						using (var stream = await response.Content.ReadAsStreamAsync())
 						{
-							// Create the file stream and save the downloaded PDF
-							using (var fileStream = new FileStream(pdfFilePath, FileMode.Create, FileAccess.Write, FileShare.None))
+							// Save the downloaded PDF beside the cached one, which it replaces only once
+							// it is whole
+							using (var fileStream = new FileStream(pdfFilePath + ".part", FileMode.Create, FileAccess.Write, FileShare.None))
 							{
 								await stream.CopyToAsync(fileStream);
 							}
+							File.Move(pdfFilePath + ".part", pdfFilePath, true);
 						}
 					}
 				}
