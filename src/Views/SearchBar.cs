@@ -96,6 +96,8 @@ namespace MyDrugs.Views
                             vnrButton.SetTextColor(_selected);
                             break;
                     }
+                    // The indicator is placed in OnMeasure, so a new layout pass moves it.
+                    RequestLayout();
                 }
             }
         }

@@ -102,6 +102,8 @@ namespace Android.Views
         public static View Inflate(Context context, int resource, ViewGroup root) => LayoutInflater.From(context).Inflate(resource, root);
 
         public void Measure(int widthMeasureSpec, int heightMeasureSpec) => OnMeasure(widthMeasureSpec, heightMeasureSpec);
+        /// <summary>The device measures the whole screen before each print, so no pass of its own runs here.</summary>
+        public void RequestLayout() { }
         protected virtual void OnMeasure(int widthMeasureSpec, int heightMeasureSpec) { }
 
         public void SetPadding(int left, int top, int right, int bottom) { }
