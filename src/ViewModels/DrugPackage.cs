@@ -69,6 +69,7 @@ namespace MyDrugs.ViewModels
 			try
 			{
 				var pdfFilePath = GetLocalSpecificationPath(vnr);
+				var partFilePath = pdfFilePath + ".part";
 
 				using (var httpClient = new HttpClient())
 				{
@@ -84,11 +85,11 @@ namespace MyDrugs.ViewModels
 						{
 							// Save the downloaded PDF beside the cached one, which it replaces only once
 							// it is whole
-							using (var fileStream = new FileStream(pdfFilePath + ".part", FileMode.Create, FileAccess.Write, FileShare.None))
+							using (var fileStream = new FileStream(partFilePath, FileMode.Create, FileAccess.Write, FileShare.None))
 							{
 								await stream.CopyToAsync(fileStream);
 							}
-							File.Move(pdfFilePath + ".part", pdfFilePath, true);
+							File.Move(partFilePath, pdfFilePath, true);
 						}
 					}
 				}
