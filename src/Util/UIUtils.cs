@@ -19,7 +19,7 @@ namespace MyDrugs.Util
             if (view != null)
             {
                 var imm = (InputMethodManager) view.Context.GetSystemService(Context.InputMethodService);
-                imm.HideSoftInputFromWindow(view.WindowToken, 0);
+                imm.HideSoftInputFromWindow(view.WindowToken, HideSoftInputFlags.None);
             }
         }
 
@@ -27,7 +27,7 @@ namespace MyDrugs.Util
         {
             // Level 21 and up uses the layout's toolbar as action bar; older levels style the
             // built-in action bar instead.
-            if ((int)Build.VERSION.SdkInt >= 21)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.Lollipop)
             {
                 var actionBar = activity.FindViewById<Toolbar>(Resource.Id.toolbar);
                 actionBar.SetNavigationIcon(Resource.Drawable.ic_action_back);
@@ -44,7 +44,7 @@ namespace MyDrugs.Util
 
         public static void SetStatusBarColorInLollipop(Activity activity)
         {
-            if ((int)Build.VERSION.SdkInt >= 21)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.Lollipop)
             {
                 activity.Window.AddFlags(WindowManagerFlags.DrawsSystemBarBackgrounds);
             }
@@ -54,7 +54,7 @@ namespace MyDrugs.Util
         {
             // Below 19 the shadow is the content frame's foreground; on 19 it is the first child
             // of the decor view.
-            if ((int)Build.VERSION.SdkInt < 19)
+            if (Build.VERSION.SdkInt < BuildVersionCodes.Kitkat)
             {
                 var content = activity.FindViewById(Android.Resource.Id.Content);
                 if (content is FrameLayout)
@@ -72,9 +72,8 @@ namespace MyDrugs.Util
 
         public static void AdjustTitlePaddingBeforeLollipop(Activity activity)
         {
-            if ((int)Build.VERSION.SdkInt < 21)
+            if (Build.VERSION.SdkInt < BuildVersionCodes.Lollipop)
             {
-                var density = activity.Resources.DisplayMetrics.Density;
                 var homeIcon = (ImageView) activity.FindViewById(Android.Resource.Id.Home);
                 homeIcon.SetPadding(0, 0, DpToPx(activity, 30), 0);
             }

@@ -85,7 +85,7 @@ namespace Android.OS
 
     public interface IBinder { }
 
-    public enum BuildVersionCodes { Kitkat = 19, P = 28 }
+    public enum BuildVersionCodes { Kitkat = 19, Lollipop = 21, P = 28 }
 
     public static class Build
     {
