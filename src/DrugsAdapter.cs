@@ -153,12 +153,12 @@ namespace MyDrugs
                     ? drug?.FormattedVnrWithoutSpaces?.ReplaceCaseInsensitive(SearchQuery, HighlightedText)
                     : drug?.ActiveIngredients?.ReplaceCaseInsensitive(SearchQuery, HighlightedText);
 
-                drugViewHolder.Name.TextFormatted = (ICharSequence) Android.Text.Html.FromHtml(name ?? string.Empty);
-                drugViewHolder.Info.TextFormatted = (ICharSequence) Android.Text.Html.FromHtml(info ?? string.Empty);
+                drugViewHolder.Name.TextFormatted = Android.Text.Html.FromHtml(name ?? string.Empty);
+                drugViewHolder.Info.TextFormatted = Android.Text.Html.FromHtml(info ?? string.Empty);
                 // All-caps is turned off because upper-casing is done in the string instead; the
                 // caps transform would also affect the font markup.
                 drugViewHolder.AdditionalInfo.SetAllCaps(false);
-                drugViewHolder.AdditionalInfo.TextFormatted = (ICharSequence) Android.Text.Html.FromHtml(additionalInfo?.ToUpper() ?? string.Empty);
+                drugViewHolder.AdditionalInfo.TextFormatted = Android.Text.Html.FromHtml(additionalInfo?.ToUpper() ?? string.Empty);
             }
 
             if (Type == ContentType.VnrSearch)
