@@ -8,21 +8,20 @@ namespace MyDrugs.Util
     public static class ActivityExtensions
     {
         /// <summary>
-        /// The default color id is a compiled resource id, and it is resolved against the
-        /// activity's resources.
+        /// The default color is the app's primary colour, resolved against the activity's resources.
         /// </summary>
-        public static void OpenUrlWithCustomTabs(this Android.App.Activity @this, string url, int colorId = 2131034143)
+        public static void OpenUrlWithCustomTabs(this Android.App.Activity @this, string url, int colorId = Resource.Color.colorPrimary)
         {
             // Any failure, such as a bad URL or no browser to handle it, is swallowed, so the
             // caller gets no signal that nothing opened.
             try
             {
-                var _customTabBuilder = new CustomTabsIntent.Builder()
+                var customTabBuilder = new CustomTabsIntent.Builder()
                                             .SetToolbarColor(ContextCompat.GetColor(@this, colorId))
                                             .SetShowTitle(true)
                                             .EnableUrlBarHiding();
 
-                var customTabsIntent = _customTabBuilder.Build();
+                var customTabsIntent = customTabBuilder.Build();
 
                 customTabsIntent.LaunchUrl(@this, Android.Net.Uri.Parse(url));
             }
