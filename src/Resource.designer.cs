@@ -303,9 +303,6 @@ namespace MyDrugs {
             // aapt resource value: 0x7F0E00CB
             public const int connection_error_heading = 2131624139;
             
-            // aapt resource value: 0x7F0E00CC
-            public const int feedbackSent = 2131624140;
-            
             // aapt resource value: 0x7F0E00CD
             public const int fenviza_interaction_checker = 2131624141;
             
@@ -374,9 +371,6 @@ namespace MyDrugs {
             
             // aapt resource value: 0x7F0E00E3
             public const int version = 2131624163;
-            
-            // aapt resource value: 0x7F0E00E4
-            public const int water = 2131624164;
             
             // aapt resource value: 0x7F0E00E5
             public const int xDrugsSelected = 2131624165;

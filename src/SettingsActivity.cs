@@ -46,7 +46,7 @@ namespace MyDrugs
 			_emailField.EditorAction += HandleEditorAction;
 			// The Done key's label comes from a string resource, and HandleEditorAction reacts
 			// only to the Done action.
-			_emailField.SetImeActionLabel(Resources.GetString(Resource.String.water), ImeAction.Done);
+			_emailField.SetImeActionLabel(Resources.GetString(Resource.String.settings_save_email), ImeAction.Done);
 			_emailField.ClearFocus();
 			// Fills the field only when an e-mail is already stored, so an empty or null value
 			// leaves the layout's default text.
@@ -84,8 +84,8 @@ namespace MyDrugs
 				// line throws.
 				input.HideSoftInputFromWindow(CurrentFocus.WindowToken, HideSoftInputFlags.None);
 				FindViewById<View>(Resource.Id.main_content).RequestFocus();
-				Toast feedbackToast = Android.Widget.Toast.MakeText(this, Resource.String.feedbackSent, Android.Widget.ToastLength.Short);
-				feedbackToast.Show();
+				Toast savedToast = Android.Widget.Toast.MakeText(this, Resource.String.settings_email_saved, Android.Widget.ToastLength.Short);
+				savedToast.Show();
 			}
 		}
 
