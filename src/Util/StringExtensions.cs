@@ -73,7 +73,7 @@ namespace MyDrugs.Util
 
             // Matching is done on uppercased copies, so case is ignored, while the copied text
             // comes from the original and keeps its case. An empty pattern fails earlier, dividing
-            // by zero on line 62.
+            // by zero where inc is worked out.
             while((position1 = upperOriginal.IndexOf(upperPattern, position0, StringComparison.Ordinal)) != -1)
             {
                 for(int i = position0; i < position1; ++i)
