@@ -64,7 +64,7 @@ namespace MyDrugs
 
         void ShowTab(int position)
         {
-            Fragment fragment = position == 0 ? new NewDrugDetailsFragment() : (Fragment)new NewDrugDetailsRecommendationFragment();
+            Fragment fragment = position == 0 ? new NewDrugDetailsFragment() : new NewDrugDetailsRecommendationFragment();
             FragmentManager.BeginTransaction().Replace(Resource.Id.content_frame, fragment).Commit();
         }
 

@@ -63,7 +63,7 @@ namespace MyDrugs
                 return;
             }
 
-            _appFragment = position == DrugsTab ? MyDrugsFragment.NewInstance(string.Empty) : (Android.App.Fragment)new TopicsFragment();
+            _appFragment = position == DrugsTab ? MyDrugsFragment.NewInstance(string.Empty) : new TopicsFragment();
             FragmentManager.BeginTransaction().Replace(Resource.Id.content_frame, _appFragment).Commit();
         }
 
